@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class AnimationBridge : MonoBehaviour
+{
+    /// <summary>
+    /// Forwards an animation event from the model child up to the motor on a parent, if one exists.
+    /// </summary>
+    public void damageEvent()
+    {
+       MotorBehaviour mB =  this.gameObject.GetComponentInParent<MotorBehaviour>();
+      if(mB != null)
+        {
+            mB.damageEvent();
+        }
+    }
+
+    /// <summary>
+    /// Relays an animation event's sound name to the nearest JukeBox up the hierarchy.
+    /// </summary>
+    public void audioCall(string ident)
+    {
+        JukeBox jukey = this.gameObject.GetComponentInParent<JukeBox>();
+        if(jukey != null)
+        {
+            jukey.audioCall(ident);
+        }
+    }
+}

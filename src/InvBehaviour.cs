@@ -1,0 +1,147 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Test inventory screen: fills a grid with up to 40 nodes, each opening a two-button confirm menu
+/// when clicked.
+/// </summary>
+public class InvBehaviour : MonoBehaviour
+{
+    public RectTransform newPrefab;
+    public RectTransform newGrid;
+    private int countOf;
+    private RectTransform ynm;
+    private PlayerManager playerManager;
+    private bool subOpen;
+    public RectTransform prefab;
+    public RectTransform grid;
+    public RectTransform yesnomenu;
+    // Start is called before the first frame update
+    void Start()
+    {
+        playerManager = PlayerManager.instance;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void newPlus()
+    {
+        Instantiate(newPrefab, newGrid);
+    }
+
+
+    /// <summary>
+    /// Caps the grid at 40 children; countOf follows only the nodes added and removed here.
+    /// </summary>
+    public void plusOne()
+    {
+        if (grid.childCount < 40)
+        {
+            RectTransform bildung = Instantiate(prefab, grid);
+            bildung.GetComponent<Button>().onClick.AddListener(() => OnNodeClick(bildung));
+            countOf++;
+        }
+           
+    }
+
+    public void minusOne()
+    {
+        if(grid.childCount > 0)
+        {
+            // Removes the oldest node first, since child 0 is the earliest instantiated.
+            Destroy(grid.GetChild(0).gameObject);
+            countOf--;
+        }
+           
+    }
+
+
+    /// <summary>
+    /// Only one confirm menu may be open at once; subOpen blocks a second until closeSub clears it.
+    /// </summary>
+    public void OnNodeClick(RectTransform node)
+    {
+       if(subOpen == false)
+       {
+            ynm = Instantiate(yesnomenu, grid);
+            Button no = ynm.GetChild(0).GetComponent<Button>();
+            Button yes = ynm.GetChild(1).GetComponent<Button>();
+            no.onClick.AddListener(closeSub);
+            yes.onClick.AddListener(() => discardNode(node));
+            subOpen = true;
+
+       }
+         
+           
+    }
+
+    /// <summary>
+    /// Clears the flag before destroying the menu so the next click can open a fresh one.
+    /// </summary>
+    private void closeSub()
+    {
+
+       subOpen = false;
+        Destroy(ynm.gameObject);
+    }
+
+    private void discardNode(RectTransform node)
+    {
+        Destroy(node.gameObject);
+        closeSub();
+
+       
+    }
+
+    /// <summary>
+    /// Keyed nodes tie the UI entry to a PlayerManager inventory key; beyond 40 children the
+    /// request is silently dropped.
+    /// </summary>
+    public void instantiateNode(int keygen)
+    {
+        if (grid.childCount < 40)
+        {
+            RectTransform node = Instantiate(prefab, grid);
+            node.GetComponent<NodeScript>().key = keygen;
+            node.GetComponent<Button>().onClick.AddListener(() => OnNodeKlik(node));
+        }
+    }
+
+    /// <summary>
+    /// Unlike OnNodeClick this does not check subOpen, so repeated clicks stack several menus and
+    /// ynm keeps only the last.
+    /// </summary>
+    public void OnNodeKlik(RectTransform node)
+    {
+
+        int key = node.GetComponent<NodeScript>().key;
+        ynm = Instantiate(yesnomenu, grid);
+        // Button order is swapped relative to OnNodeClick: child 1 discards, child 0 equips.
+        Button no = ynm.GetChild(1).GetComponent<Button>();
+        Button yes = ynm.GetChild(0).GetComponent<Button>();
+        no.onClick.AddListener(() => discardNode(node, key));
+        yes.onClick.AddListener(() => equipM(node, key));
+    }
+
+    public void discardNode(RectTransform node, int key)
+    {
+        playerManager.deleteFromInventory(key);
+        Destroy(node.gameObject);
+        closeSub();
+    }
+
+    /// <summary>
+    /// Equipping removes the node from the inventory too, so the item lives only in the equipment
+    /// slot afterwards.
+    /// </summary>
+    public void equipM( RectTransform node, int key)
+    {
+        playerManager.setEquipment(key);
+        discardNode(node, key);
+        closeSub();
+    }
+}

@@ -1,0 +1,141 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Main inventory and equipment screen; nodes carry the PlayerManager key used for every later
+/// action.
+/// </summary>
+public class InventoryBehaviour : MonoBehaviour
+{
+
+    private PlayerManager playerManager;
+
+    public RectTransform inventoryGrid;
+    public RectTransform prefab;
+    public RectTransform prefabCon;
+
+    public GameObject equipmentWeapon;
+    public GameObject equipmentArmour;
+    public GameObject equipmentTome;
+    public Sprite equipmentSlotPrefab;
+    // Start is called before the first frame update
+    void Start()
+    {
+        playerManager = PlayerManager.instance;
+        
+    }
+
+
+
+    //instanties general inventory with items
+    public void instantiateNode(int keygen, Sprite itemSprite)
+    {
+        // The grid holds at most 24 nodes; further items get no node.
+        if (inventoryGrid.childCount < 24)
+        {
+            RectTransform node = Instantiate(prefab, inventoryGrid);
+            node.GetComponent<NodeScript>().key = keygen;
+            node.transform.GetChild(2).GetComponent<Image>().sprite = itemSprite;
+
+            // Copying the key to a local lets each button's lambda keep its own value.
+            int localKey = node.GetComponent<NodeScript>().key;
+            node.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => inventoryToEquipment(localKey));
+            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => deleteFromInventory(localKey));
+        }
+    }
+
+    //instantiates the consumables when in inventory
+    public void instantiateConsumeableNode(int keygen, Sprite itemSprite)
+    {
+        if (inventoryGrid.childCount < 24)
+        {
+            RectTransform node = Instantiate(prefabCon, inventoryGrid);
+            node.GetComponent<NodeScript>().key = keygen;
+            node.transform.GetChild(1).GetComponent<Image>().sprite = itemSprite;
+            int localKey = node.GetComponent<NodeScript>().key;
+            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => inventoryToConsume(localKey));
+        }
+    }
+
+    //instantiates the item that are in the equipment slots
+    public void instantiateEquipmentNode(Item item, Item.types type)
+    {
+        
+        Image weaponImage = equipmentWeapon.GetComponent<Image>();
+        Image armourImage = equipmentArmour.GetComponent<Image>();
+        Image tomeImage = equipmentTome.GetComponent<Image>();
+        Button wButton = equipmentWeapon.GetComponent<Button>();
+        Button aButton = equipmentArmour.GetComponent<Button>();
+        Button tButton = equipmentTome.GetComponent<Button>();
+        switch (type)
+        {
+            case Item.types.weapons:
+                weaponImage.sprite = item.itemSprite;
+                wButton.onClick.AddListener(() => equipmentToInventory(item, equipmentWeapon));
+                break;
+            case Item.types.armour:
+                armourImage.sprite = item.itemSprite;
+                aButton.onClick.AddListener(() => equipmentToInventory(item, equipmentArmour));
+                break;
+            case Item.types.tomes:
+                tomeImage.sprite = item.itemSprite;
+                tButton.onClick.AddListener(() => equipmentToInventory(item, equipmentTome));
+                break;
+        }
+    }
+
+    //moves the item from the inventory into the equipment slot
+    private void inventoryToEquipment(int keygen)
+    {
+        //changes the slot of weapons, armour or tomes conditional to the playerManager trying to set it
+        if (playerManager.setEquipment(keygen))
+        {
+            //if the setting was successfull, destroy the inventory node 
+            discardNode(keygen);
+        }
+    }
+
+    /// <summary>
+    /// The node is removed only if PlayerManager accepted the consumption.
+    /// </summary>
+    private void inventoryToConsume(int keygen)
+    {
+        if (playerManager.consume(keygen))
+        {
+            discardNode(keygen);
+        }
+    }
+
+    //moves the item into the inventory from the equipment slot
+    private void equipmentToInventory(Item item, GameObject equipmentSlot)
+    {
+        //if the node is permitted to be put into the inventory
+        if(playerManager.addToInventory(item))
+        {
+            //delete events and change the equipped slot back to the blanc sprite
+            equipmentSlot.GetComponent<Button>().onClick.RemoveAllListeners();
+            equipmentSlot.GetComponent<Image>().sprite = equipmentSlotPrefab;
+            playerManager.removeEquipment(item);
+        }
+    }
+
+    private void deleteFromInventory(int keygen)
+    {
+        //pass key to playerManger to delete item
+        playerManager.deleteFromInventory(keygen);
+        discardNode(keygen);
+    }
+
+    //destroy the node in the inventory grid that matches the key
+    private void discardNode(int keygen)
+    {
+        foreach (RectTransform node in inventoryGrid)
+        {
+            if (node.GetComponent<NodeScript>().key == keygen)
+            {
+                Destroy(node.gameObject);
+            }
+
+        }
+    }
+}
