@@ -83,6 +83,7 @@ public class CharacterStats : MonoBehaviour
         flatArmour = startingArmour;
         // Stats must be computed before health bars read actualHealth.
         refreshEquipment();
+        keyManager = FindObjectOfType<keyMaker>();
         //find the geenric canvas that will be used to display health bars
         foreach(Canvas comp in FindObjectsOfType<Canvas>())
         {
@@ -348,7 +349,7 @@ public class CharacterStats : MonoBehaviour
     }
 
     /// <summary>
-    /// Potions start timed regeneration; keys go to keyManager, which must be assigned before use.
+    /// Potions start timed regeneration; keys go to the scene's keyMaker, found in Start.
     /// </summary>
     public void consume(Item consumption, Item.consumeableStats.consumeableTypes type)
     {
