@@ -147,7 +147,7 @@ namespace UnityEngine
         // Kept for the screen.
         public void Play()
         {
-            Engine.sounds.Add($"{clip?.name} pitch {pitch:0.00} volume {volume:0.00}");
+            Engine.sounds.Add(FormattableString.Invariant($"{clip?.name} pitch {pitch:0.00} volume {volume:0.00}"));
         }
     }
 
