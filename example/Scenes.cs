@@ -24,10 +24,10 @@ public static class Scenes
         Label("CreditsText", menu.credits.transform, "A small action role-playing game.");
         menu.credits.SetActive(false);
         Make("MainCamera", null, 0, 0, typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
-        Press("Start", null, menu.OnStartClick);
-        Press("Credits", null, menu.OnCreditsClick);
-        Press("CloseCredits", menu.credits.transform, menu.OnCreditsCloseClick);
-        Press("Exit", null, menu.OnExitClick);
+        MakeButton("Start", null, menu.OnStartClick);
+        MakeButton("Credits", null, menu.OnCreditsClick);
+        MakeButton("CloseCredits", menu.credits.transform, menu.OnCreditsCloseClick);
+        MakeButton("Exit", null, menu.OnExitClick);
         Make("Settings").AddComponent<settingsData>();
     }
 
@@ -50,25 +50,25 @@ public static class Scenes
         inventory.equipmentWeapon = Slot("WeaponSlot", inventoryCanvas);
         inventory.equipmentArmour = Slot("ArmourSlot", inventoryCanvas);
         inventory.equipmentTome = Slot("TomeSlot", inventoryCanvas);
-        Press("CloseInventory", inventoryCanvas.transform, canvas.closeInventory);
+        MakeButton("CloseInventory", inventoryCanvas.transform, canvas.closeInventory);
         inventoryCanvas.SetActive(false);
         canvas.inventoryRenderer = inventoryCanvas.GetComponent<Canvas>();
         GameObject equipment = Ui("Equipment", hud.transform);
         Ui("InventoryButton", equipment.transform, typeof(Button), typeof(toBeReplaced)).GetComponent<toBeReplaced>().inventoryRenderer = canvas.inventoryRenderer;
-        Press("OpenInventory", hud.transform, canvas.openInventory);
-        Press("Settings", hud.transform, canvas.openCloseSettings);
+        MakeButton("OpenInventory", hud.transform, canvas.openInventory);
+        MakeButton("Settings", hud.transform, canvas.openCloseSettings);
         GameObject settings = Ui("SettingsPanel", hud.transform, typeof(Animator));
         canvas.settingsAnimator = settings.GetComponent<Animator>();
         canvas.soundOn = Art("soundOn");
         canvas.soundOff = Art("soundOff");
         canvas.ffOn = Art("ffOn");
         canvas.ffOff = Art("ffOff");
-        canvas.soundToReplace = Press("Sound", settings.transform, canvas.soundButton, typeof(Image)).GetComponent<Image>();
+        canvas.soundToReplace = MakeButton("Sound", settings.transform, canvas.soundButton, typeof(Image)).GetComponent<Image>();
         canvas.soundToReplace.sprite = canvas.soundOn;
-        canvas.ffToReplace = Press("FastForward", settings.transform, canvas.fastForwardButton, typeof(Image)).GetComponent<Image>();
+        canvas.ffToReplace = MakeButton("FastForward", settings.transform, canvas.fastForwardButton, typeof(Image)).GetComponent<Image>();
         canvas.ffToReplace.sprite = canvas.ffOff;
-        Press("Developer", settings.transform, canvas.developerButton);
-        Press("Exit", settings.transform, canvas.exitButton);
+        MakeButton("Developer", settings.transform, canvas.developerButton);
+        MakeButton("Exit", settings.transform, canvas.exitButton);
         canvas.developerOptions = Ui("DeveloperOptions", hud.transform);
         Label("Fps", Ui("FpsPanel", canvas.developerOptions.transform).transform, "");
         Label("Ram", Ui("RamPanel", canvas.developerOptions.transform).transform, "");
@@ -120,7 +120,7 @@ public static class Scenes
         quests.textualBox = textual.transform as RectTransform;
         quests.equipmentCanvas = equipment.transform as RectTransform;
         quests.missionDone = missionDone.transform as RectTransform;
-        Press("Continue", textual.transform, quests.onTextualClick);
+        MakeButton("Continue", textual.transform, quests.onTextualClick);
         Label("TextBody", Ui("TextPanel", textual.transform).transform, "");
         GameObject camera = Make("MainCamera", null, 0, -14.55f, typeof(Camera), typeof(CamMovement), typeof(AudioListener));
         camera.tag = "MainCamera";
@@ -186,12 +186,12 @@ public static class Scenes
         testInventory.prefab = Engine.Prefab(Ui("TestNode", null, typeof(Button), typeof(NodeScript))).transform as RectTransform;
         testInventory.newPrefab = Engine.Prefab(Ui("NewNode", null, typeof(Image))).transform as RectTransform;
         GameObject confirm = Ui("Confirm", null);
-        Press("Left", confirm.transform, null);
-        Press("Right", confirm.transform, null);
+        MakeButton("Left", confirm.transform, null);
+        MakeButton("Right", confirm.transform, null);
         testInventory.yesnomenu = Engine.Prefab(confirm).transform as RectTransform;
-        Press("Plus", screen.transform, testInventory.plusOne);
-        Press("Minus", screen.transform, testInventory.minusOne);
-        Press("New", screen.transform, testInventory.newPlus);
+        MakeButton("Plus", screen.transform, testInventory.plusOne);
+        MakeButton("Minus", screen.transform, testInventory.minusOne);
+        MakeButton("New", screen.transform, testInventory.newPlus);
     }
 
     static CharacterStats Enemy(string name, float x, float z, GameObject bar)
@@ -301,7 +301,7 @@ public static class Scenes
         GameObject node = Ui(name, null, typeof(NodeScript));
         foreach (string button in buttons)
         {
-            Press(button, node.transform, null);
+            MakeButton(button, node.transform, null);
         }
         Ui("Icon", node.transform, typeof(Image));
         return Engine.Prefab(node).transform as RectTransform;
@@ -339,7 +339,7 @@ public static class Scenes
         return label;
     }
 
-    static Button Press(string name, Transform parent, UnityAction action, params Type[] components)
+    static Button MakeButton(string name, Transform parent, UnityAction action, params Type[] components)
     {
         Button button = Ui(name, parent, components.Append(typeof(Button)).ToArray()).GetComponent<Button>();
         if (action != null)

@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static string pendingScene;
 
         // What the mouse does in the next frame and in this one.
-        static (int button, Vector3 point, bool overUI, Button button2) next = (-1, default, false, null);
+        static (int button, Vector3 point, bool overUI, Button pressed) next = (-1, default, false, null);
         internal static int mouseButton = -1;
         internal static Vector3 mousePosition;
         internal static bool overUI;
@@ -90,7 +90,7 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtime += seconds;
-            Button pressed = next.button2;
+            Button pressed = next.pressed;
             (mouseButton, mousePosition, overUI) = (next.button, next.point, next.overUI);
             next = (-1, default, false, null);
 

@@ -16,11 +16,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero
-        {
-            get { return new Vector3(0, 0, 0); }
-        }
-
         public float magnitude
         {
             get { return MathF.Sqrt(x * x + y * y + z * z); }
@@ -92,7 +87,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity
+        internal static Quaternion identity
         {
             get { return new Quaternion(0, 0, 0, 1); }
         }

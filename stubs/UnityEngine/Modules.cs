@@ -77,7 +77,7 @@ namespace UnityEngine.AI
 
         internal void Move()
         {
-            velocity = Vector3.zero;
+            velocity = new Vector3();
             if (destination == null || Time.deltaTime <= 0)
             {
                 return;

@@ -75,7 +75,7 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeSelf { get; internal set; } = true;
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -103,7 +103,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
@@ -179,11 +179,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return gameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return gameObject.GetComponentInParent<T>();
         }
     }
 
