@@ -177,6 +177,7 @@ public class JobTests : Play
         Do("wait 0.4");
         Assert.Equal(0f, Time.timeScale);
         Do("press Respawn");
+        Assert.Same(Find<PlayerManager>("Player"), PlayerManager.instance);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Shown("DeathCanvas"));
         Assert.Equal("Player", Player.tag);
