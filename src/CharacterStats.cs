@@ -264,6 +264,7 @@ public class CharacterStats : MonoBehaviour
         }
         else if (equippedArmour != null && equippedTome != null)
         {
+            damageCounter += equippedTome.TomeStats.damageCount;
             armourCounter += (equippedArmour.ArmourStats.armourCount + equippedTome.TomeStats.armourCount);
             healthCounter += equippedTome.TomeStats.healthCount;
             healthMult += equippedArmour.ArmourStats.armourHealthModifier;
@@ -288,7 +289,7 @@ public class CharacterStats : MonoBehaviour
         //calculate the final numbers
         actualHealth = (flatHealth * (levelScaleConstant * level + 1) + healthCounter) * (healthMult + 1);
         actualDamage = (flatDamage * (levelScaleConstant * level + 1) + damageCounter);
-        actualArmour = armourCounter;
+        actualArmour = flatArmour + armourCounter;
         itemRegen = regenerationCounter;
         if(refreshEquipmentEvent != null)
         {

@@ -71,10 +71,10 @@ public class PlayerStats : CharacterStats
     }
 
     /// <summary>
-    /// Overwrites xpOffset rather than adding to it.
+    /// Adds to xpOffset, so an overflow still waiting there keeps its XP.
     /// </summary>
     public void questXp(int amount)
     {
-        xpOffset = amount;
+        xpOffset += amount;
     }
 }

@@ -113,7 +113,7 @@ public class JobTests : Play
         Do("press InventoryButton", "click PotionPickup", "wait 1.5", "click KeyPickup", "wait 1.5");
         Player.inDamage(50);
         Do("press Use", "wait 1");
-        Assert.Equal("60 / 100", Text("Health"));
+        Assert.Equal("65 / 100", Text("Health"));
         Do("press Use");
         Assert.False(Shown("ConNode(Clone)"));
         object keys = typeof(keyMaker).GetField("playersKeys", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<keyMaker>("KeyMaker"));
@@ -189,13 +189,13 @@ public class JobTests : Play
         Boot();
         Player.inDamage(30);
         Do("wait 0.02");
-        Assert.Equal("70 / 100", Text("Health"));
-        Assert.Equal(0.7f, Find<Image>("Fill").fillAmount, 2);
-        Do("wait 4");
         Assert.Equal("72 / 100", Text("Health"));
+        Assert.Equal(0.73f, Find<Image>("Fill").fillAmount, 2);
+        Do("wait 4");
+        Assert.Equal("74 / 100", Text("Health"));
         Do("wait 60");
         Assert.Equal("100 / 100", Text("Health"));
-        Assert.Equal(new[] { "0", "20", "0 - 0 / 200" }, new[] { Text("Armour"), Text("Damage"), Text("Level") });
+        Assert.Equal(new[] { "10", "20", "0 - 0 / 200" }, new[] { Text("Armour"), Text("Damage"), Text("Level") });
     }
 
     [Fact]

@@ -18,20 +18,19 @@ public class RuleTests : Play
         Add("ArmourPickup");
         (string press, string damage, string armour, string maximum)[] steps =
         {
-            ("Equip", "25", "10", "/ 120"),
-            ("Equip", "40", "10", "/ 120"),
-            ("Equip", "40", "60", "/ 144"),
-            // Not the damage: armour with a tome leaves out the tome's (CharacterStats.refreshEquipment).
-            ("WeaponSlot", null, "60", "/ 144"),
-            ("TomeSlot", "20", "50", "/ 120"),
-            ("Equip", "35", "50", "/ 120"),
-            ("ArmourSlot", "35", "0", "/ 100"),
-            ("WeaponSlot", "20", "0", "/ 100")
+            ("Equip", "25", "20", "/ 120"),
+            ("Equip", "40", "20", "/ 120"),
+            ("Equip", "40", "70", "/ 144"),
+            ("WeaponSlot", "25", "70", "/ 144"),
+            ("TomeSlot", "20", "60", "/ 120"),
+            ("Equip", "35", "60", "/ 120"),
+            ("ArmourSlot", "35", "10", "/ 100"),
+            ("WeaponSlot", "20", "10", "/ 100")
         };
         foreach (var step in steps)
         {
             Do("press " + step.press);
-            Assert.Equal((step.damage ?? Text("Damage"), step.armour, true), (Text("Damage"), Text("Armour"), Text("Health").EndsWith(step.maximum)));
+            Assert.Equal((step.damage, step.armour, true), (Text("Damage"), Text("Armour"), Text("Health").EndsWith(step.maximum)));
         }
     }
 
@@ -45,16 +44,18 @@ public class RuleTests : Play
         Do("press Equip", "press Equip");
         Player.inDamage(32);
         Do("wait 0.02");
-        Assert.Equal("80 / 144", Text("Health"));
+        Assert.Equal("81 / 144", Text("Health"));
         Do("wait 2");
-        Assert.Equal("83 / 144", Text("Health"));
+        Assert.Equal("84 / 144", Text("Health"));
     }
 
     [Fact]
     public void XpOverflowIsSpentOneLevelAFrame()
     {
         Boot();
-        Player.questXp(1000);
+        // Two grants in one frame both count.
+        Player.questXp(600);
+        Player.questXp(400);
         Do("wait 0.02");
         Assert.Equal("1 - 0 / 250", Text("Level"));
         Do("wait 0.04");
@@ -96,7 +97,7 @@ public class RuleTests : Play
         Add("ArmourPickup", 2);
         Do("press Equip", "press Equip");
         Assert.Equal(1, Count("Node(Clone)"));
-        Assert.Equal("50", Text("Armour"));
+        Assert.Equal("60", Text("Armour"));
     }
 
     [Fact]
