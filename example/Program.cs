@@ -23,6 +23,10 @@ while (!Engine.quit && (line = Console.ReadLine()) != null)
     {
         Console.WriteLine(e.Message);
     }
+    catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+    {
+        Console.WriteLine("missing or wrong arguments: " + line);
+    }
 }
 
 /// <summary>
@@ -97,6 +101,7 @@ public static class Commands
     public static string Screen()
     {
         StringBuilder screen = new StringBuilder(FormattableString.Invariant($"scene {SceneManager.GetActiveScene().name}, time {Time.time:0.00}\n"));
+        screen.Append("buttons: " + string.Join(", ", Object.FindObjectsOfType<Button>().Select(b => b.gameObject.name)) + "\n");
         foreach (Text text in Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
         {
             screen.Append($"text {text.gameObject.name}: {text.text}\n");

@@ -184,7 +184,9 @@ public static class Scenes
         testInventory.grid = Ui("TestGrid", screen.transform).transform as RectTransform;
         testInventory.newGrid = Ui("NewGrid", screen.transform).transform as RectTransform;
         testInventory.prefab = Engine.Prefab(Ui("TestNode", null, typeof(Button), typeof(NodeScript))).transform as RectTransform;
-        testInventory.newPrefab = Engine.Prefab(Ui("NewNode", null, typeof(Image))).transform as RectTransform;
+        GameObject newNode = Ui("NewNode", null, typeof(Image));
+        newNode.GetComponent<Image>().sprite = Art("new");
+        testInventory.newPrefab = Engine.Prefab(newNode).transform as RectTransform;
         GameObject confirm = Ui("Confirm", null);
         MakeButton("Left", confirm.transform, null);
         MakeButton("Right", confirm.transform, null);
