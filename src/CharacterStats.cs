@@ -138,8 +138,8 @@ public class CharacterStats : MonoBehaviour
         //align UI with markPlayer
         Vector3 pos = Vector3.Lerp(UI.position, UiTarget.position, 0.1f);
         UI.position = pos;
-        //regenHealthOnTime if health below max
-        if(currentHealth < actualHealth)
+        //regenHealthOnTime if alive and health below max
+        if(currentHealth < actualHealth && !isDead)
         {
             // Regeneration adds base, potion and tome rates per second.
             currentHealth += (regen + tempRegen + itemRegen) * Time.deltaTime;
@@ -171,8 +171,8 @@ public class CharacterStats : MonoBehaviour
     }
    
     /// <summary>
-    /// Runs every GUI event, possibly several times a frame, so the death timer advances more than
-    /// once per frame.
+    /// Runs every GUI event, possibly several times a frame, so the death timer counts from the
+    /// time of death rather than adding up frames.
     /// </summary>
     protected virtual void OnGUI()
     {
@@ -216,14 +216,14 @@ public class CharacterStats : MonoBehaviour
                 Destroy(gameObject.GetComponent<NavMeshAgent>());
                 Destroy(col);
                 isDead = true;
+                timer = Time.time;
             }
         }
         if (isDead)
         {
             //after death time up for displaying erase everything
-            timer += Time.deltaTime;
             // After animDuration seconds the bar and the character are destroyed.
-            if (timer >= animDuration)
+            if (Time.time - timer >= animDuration)
             {
                 Destroy(UI.gameObject);
                 Destroy(gameObject);
@@ -366,8 +366,8 @@ public class CharacterStats : MonoBehaviour
     }
     
     /// <summary>
-    /// Holds tempRegen at the potion rate until the duration passes, then resets it to zero; a
-    /// second potion replaces the running one's item.
+    /// Holds tempRegen at the potion rate until the duration passes, then resets it to zero in that
+    /// same frame, so a potion drunk after it runs on its own.
     /// </summary>
     private IEnumerator iHealthPotion()
     {
@@ -379,6 +379,7 @@ public class CharacterStats : MonoBehaviour
             if(timer > consumeable.ConsumeableStats.healthPotionStats.duration)
             {
                 consumeable = null;
+                break;
             }
             yield return null;
         }   

@@ -52,7 +52,12 @@ public class InvBehaviour : MonoBehaviour
     {
         if(grid.childCount > 0)
         {
-            // Removes the oldest node first, since child 0 is the earliest instantiated.
+            // Removes the oldest node first, since child 0 is the earliest instantiated. That may be
+            // the open confirm menu, which then no longer blocks a new one.
+            if (grid.GetChild(0) == ynm)
+            {
+                subOpen = false;
+            }
             Destroy(grid.GetChild(0).gameObject);
             countOf--;
         }
@@ -61,7 +66,8 @@ public class InvBehaviour : MonoBehaviour
 
 
     /// <summary>
-    /// Only one confirm menu may be open at once; subOpen blocks a second until closeSub clears it.
+    /// Only one confirm menu may be open at once; subOpen blocks a second until closeSub, or minusOne
+    /// taking the menu, clears it.
     /// </summary>
     public void OnNodeClick(RectTransform node)
     {
@@ -112,11 +118,14 @@ public class InvBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike OnNodeClick this does not check subOpen, so repeated clicks stack several menus and
-    /// ynm keeps only the last.
+    /// Like OnNodeClick, opens no second menu while one is open.
     /// </summary>
     public void OnNodeKlik(RectTransform node)
     {
+        if (subOpen == true)
+        {
+            return;
+        }
 
         int key = node.GetComponent<NodeScript>().key;
         ynm = Instantiate(yesnomenu, grid);
@@ -125,6 +134,7 @@ public class InvBehaviour : MonoBehaviour
         Button yes = ynm.GetChild(0).GetComponent<Button>();
         no.onClick.AddListener(() => discardNode(node, key));
         yes.onClick.AddListener(() => equipM(node, key));
+        subOpen = true;
     }
 
     public void discardNode(RectTransform node, int key)
@@ -136,12 +146,14 @@ public class InvBehaviour : MonoBehaviour
 
     /// <summary>
     /// Equipping removes the node from the inventory too, so the item lives only in the equipment
-    /// slot afterwards.
+    /// slot afterwards; a refused item keeps its node.
     /// </summary>
     public void equipM( RectTransform node, int key)
     {
-        playerManager.setEquipment(key);
-        discardNode(node, key);
+        if (playerManager.setEquipment(key))
+        {
+            discardNode(node, key);
+        }
         closeSub();
     }
 }

@@ -36,7 +36,7 @@ public class MotorBehaviour : MonoBehaviour
 
     private void Awake()
     {
-        if (agent == null || charStats == null || anim == null || defaultAttackAnimSet == null)
+        if (GetComponent<NavMeshAgent>() == null || GetComponent<CharacterStats>() == null || GetComponentInChildren<Animator>() == null || defaultAttackAnimSet == null)
         {
             Debug.Log("Check pre-runtime variables for missing variables.");
         }
@@ -91,6 +91,8 @@ public class MotorBehaviour : MonoBehaviour
 
         if (hasFocus == true && interactable.tag == targetTag)
         {
+            // One subscription a target; defocus takes it back.
+            interactable.GetComponent<CharacterStats>().onDeathEvent -= onTargetDeath;
             interactable.GetComponent<CharacterStats>().onDeathEvent += onTargetDeath;
             // With range 1.5 the agent stops at 1.25, turns toward the target within 1.75, and
             // attacks within 1.5 once nearly stopped.
@@ -148,6 +150,10 @@ public class MotorBehaviour : MonoBehaviour
 
     public void defocus()
     {
+        if (interactable != null && interactable.GetComponent<CharacterStats>() != null)
+        {
+            interactable.GetComponent<CharacterStats>().onDeathEvent -= onTargetDeath;
+        }
         agent.stoppingDistance = 0f;
         hasFocus = false;
         interactable = null;
@@ -229,7 +235,8 @@ public class MotorBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribes from the dead target, drops focus and plays this character's onDeath trigger.
+    /// Unsubscribes from the dead target, which is the focused one, drops focus and plays this
+    /// character's onDeath trigger.
     /// </summary>
     void onTargetDeath()
     {

@@ -45,7 +45,7 @@ public class PlayerManager : MonoBehaviour
     {
         //MECHANISM USED TO INDEX ITEMS IN THE PLAYERS INVENTORY
 
-        int randomNumber = new System.Random().Next(1, 999);
+        int randomNumber = Random.Range(1, 999);
         //IF THE NUMBER IS ALREADY IN INVENTORY MAKE A NEW RANDOM NUMBER AND RERUN THE METHOD
         if(inventory.ContainsKey(randomNumber) == true && inventory.Count < maxItems)
         {

@@ -87,6 +87,7 @@ public class QuestManager : MonoBehaviour
         if (currentQuest == null && currentQuestNumber < quests.Count) 
         {
             currentQuest = quests[currentQuestNumber];
+            currentQuest.reset();
             nextStage();
         }
         else if (currentQuest == null)

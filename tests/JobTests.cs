@@ -130,8 +130,17 @@ public class JobTests : Play
         Assert.Equal("0 - 35 / 200", Text("Level"));
         Assert.Equal("RightHand", Player.inHand.transform.parent.gameObject.name);
         Assert.Contains(Engine.sounds, s => s.StartsWith("whoosh"));
+        CharacterStats golem = Find<CharacterStats>("Golem");
+        object motor = Find<MotorBehaviour>("Player");
+        Assert.Single(golem.onDeathEvent.GetInvocationList(), d => d.Target == motor);
         Do("move 0 5", "wait 2.1");
         Assert.Equal(1, Count("Fill"));
+        // The golem, left behind, dies without touching the new focus.
+        Assert.DoesNotContain(golem.onDeathEvent.GetInvocationList(), d => d.Target == motor);
+        Do("click Skeleton");
+        golem.inDamage(100);
+        Do("wait 0.1");
+        Assert.NotEqual("onDeath", Find<Animator>("PlayerModel").lastTrigger);
     }
 
     [Fact]
@@ -295,9 +304,22 @@ public class JobTests : Play
         Assert.Equal((0, 2), (Count("Confirm(Clone)"), Count("TestNode(Clone)")));
         Do("press TestNode(Clone)", "press Right");
         Assert.Equal(1, Count("TestNode(Clone)"));
+        // Minus takes the open menu once the nodes before it are gone; a node still opens one after.
+        Do("press TestNode(Clone)", "press Minus", "press Minus", "press Plus", "press TestNode(Clone)");
+        Assert.Equal(1, Count("Confirm(Clone)"));
+        Do("press Left");
         Do("press InventoryButton", "click ArmourPickup", "wait 1.5");
+        Add("ArmourPickup");
         Find<InvBehaviour>("TestInventory").instantiateNode(Find<NodeScript>("Node(Clone)").key);
+        Find<InvBehaviour>("TestInventory").instantiateNode(Find<NodeScript>("Node(Clone)", 2).key);
+        Do("press TestNode(Clone) 2", "press TestNode(Clone) 3");
+        Assert.Equal(1, Count("Confirm(Clone)"));
+        Do("press Left");
+        Assert.Equal("armour", Find<Image>("ArmourSlot").sprite.name);
+        // The taken slot refuses the second armour: its node and item stay until the slot is free.
         Do("press TestNode(Clone) 2", "press Left");
+        Assert.Equal((0, 2), (Count("Confirm(Clone)"), Count("TestNode(Clone)")));
+        Do("press ArmourSlot", "press TestNode(Clone) 2", "press Left");
         Assert.Equal("armour", Find<Image>("ArmourSlot").sprite.name);
         Assert.Equal(1, Count("TestNode(Clone)"));
     }
