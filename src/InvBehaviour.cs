@@ -9,8 +9,8 @@ public class InvBehaviour : MonoBehaviour
 {
     public RectTransform newPrefab;
     public RectTransform newGrid;
-    private int countOf;
-    private RectTransform ynm;
+    private int nodeCount;
+    private RectTransform confirmMenu;
     private PlayerManager playerManager;
     private bool subOpen;
     public RectTransform prefab;
@@ -35,15 +35,15 @@ public class InvBehaviour : MonoBehaviour
 
 
     /// <summary>
-    /// Caps the grid at 40 children; countOf follows only the nodes added and removed here.
+    /// Caps the grid at 40 children; nodeCount follows only the nodes added and removed here.
     /// </summary>
     public void plusOne()
     {
         if (grid.childCount < 40)
         {
-            RectTransform bildung = Instantiate(prefab, grid);
-            bildung.GetComponent<Button>().onClick.AddListener(() => OnNodeClick(bildung));
-            countOf++;
+            RectTransform node = Instantiate(prefab, grid);
+            node.GetComponent<Button>().onClick.AddListener(() => OnNodeClick(node));
+            nodeCount++;
         }
            
     }
@@ -54,12 +54,12 @@ public class InvBehaviour : MonoBehaviour
         {
             // Removes the oldest node first, since child 0 is the earliest instantiated. That may be
             // the open confirm menu, which then no longer blocks a new one.
-            if (grid.GetChild(0) == ynm)
+            if (grid.GetChild(0) == confirmMenu)
             {
                 subOpen = false;
             }
             Destroy(grid.GetChild(0).gameObject);
-            countOf--;
+            nodeCount--;
         }
            
     }
@@ -73,9 +73,9 @@ public class InvBehaviour : MonoBehaviour
     {
        if(subOpen == false)
        {
-            ynm = Instantiate(yesnomenu, grid);
-            Button no = ynm.GetChild(0).GetComponent<Button>();
-            Button yes = ynm.GetChild(1).GetComponent<Button>();
+            confirmMenu = Instantiate(yesnomenu, grid);
+            Button no = confirmMenu.GetChild(0).GetComponent<Button>();
+            Button yes = confirmMenu.GetChild(1).GetComponent<Button>();
             no.onClick.AddListener(closeSub);
             yes.onClick.AddListener(() => discardNode(node));
             subOpen = true;
@@ -92,7 +92,7 @@ public class InvBehaviour : MonoBehaviour
     {
 
        subOpen = false;
-        Destroy(ynm.gameObject);
+        Destroy(confirmMenu.gameObject);
     }
 
     private void discardNode(RectTransform node)
@@ -113,14 +113,14 @@ public class InvBehaviour : MonoBehaviour
         {
             RectTransform node = Instantiate(prefab, grid);
             node.GetComponent<NodeScript>().key = keygen;
-            node.GetComponent<Button>().onClick.AddListener(() => OnNodeKlik(node));
+            node.GetComponent<Button>().onClick.AddListener(() => OnKeyedNodeClick(node));
         }
     }
 
     /// <summary>
     /// Like OnNodeClick, opens no second menu while one is open.
     /// </summary>
-    public void OnNodeKlik(RectTransform node)
+    public void OnKeyedNodeClick(RectTransform node)
     {
         if (subOpen == true)
         {
@@ -128,12 +128,12 @@ public class InvBehaviour : MonoBehaviour
         }
 
         int key = node.GetComponent<NodeScript>().key;
-        ynm = Instantiate(yesnomenu, grid);
+        confirmMenu = Instantiate(yesnomenu, grid);
         // Button order is swapped relative to OnNodeClick: child 1 discards, child 0 equips.
-        Button no = ynm.GetChild(1).GetComponent<Button>();
-        Button yes = ynm.GetChild(0).GetComponent<Button>();
+        Button no = confirmMenu.GetChild(1).GetComponent<Button>();
+        Button yes = confirmMenu.GetChild(0).GetComponent<Button>();
         no.onClick.AddListener(() => discardNode(node, key));
-        yes.onClick.AddListener(() => equipM(node, key));
+        yes.onClick.AddListener(() => equipNode(node, key));
         subOpen = true;
     }
 
@@ -148,7 +148,7 @@ public class InvBehaviour : MonoBehaviour
     /// Equipping removes the node from the inventory too, so the item lives only in the equipment
     /// slot afterwards; a refused item keeps its node.
     /// </summary>
-    public void equipM( RectTransform node, int key)
+    public void equipNode( RectTransform node, int key)
     {
         if (playerManager.setEquipment(key))
         {
