@@ -67,17 +67,17 @@ public class mainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades cleanSlate's alpha in and the child AudioSource out over time1, waits time2, then
-    /// loads build index 1. After 0.5 s the alpha and volume are both 0.5, and the scene starts
-    /// loading at about 3.5 s.
+    /// Fades cleanSlate's alpha in and the child AudioSource out over fadeDuration, waits
+    /// waitDuration, then loads build index 1. After 0.5 s the alpha and volume are both 0.5, and
+    /// the scene starts loading at about 3.5 s.
     /// </summary>
     IEnumerator transition()
     {
         bool fadeIsDone = false;
         bool waitIsDone = false;
 
-        float time1 = 1.0f;
-        float time2 = 2.5f;
+        float fadeDuration = 1.0f;
+        float waitDuration = 2.5f;
 
         float timer = 0.0f;
 
@@ -90,11 +90,11 @@ public class mainMenu : MonoBehaviour
 
             cleanSlate.SetActive(true);
             timer += Time.deltaTime;
-            float perc = timer / time1;
+            float perc = timer / fadeDuration;
             Debug.Log(perc);
             image.color = new UnityEngine.Color(image.color.r, image.color.g, image.color.b, perc);
             audio.volume = 1 - perc;
-            if (timer >= time1)
+            if (timer >= fadeDuration)
             {
                 fadeIsDone = true;
                 timer = 0.0f;
@@ -105,7 +105,7 @@ public class mainMenu : MonoBehaviour
         while (!waitIsDone)
         {
             timer += Time.deltaTime;
-            if (timer >= time2)
+            if (timer >= waitDuration)
             {
                 waitIsDone = true;
                 // The async load is started but not awaited; the loop ends on the next frame.
