@@ -19,7 +19,7 @@ public class CanvasManager : MonoBehaviour
 
     public Animator settingsAnimator;
     private bool developerOptionsMenu = false;
-    private Coroutine delaysRoutine;
+    private Coroutine fpsSamplerRoutine;
 
     public Image soundToReplace;
     public Image ffToReplace;
@@ -65,7 +65,7 @@ public class CanvasManager : MonoBehaviour
     /// Samples frame rate every half second of scaled time into fps, which the readout does not
     /// display.
     /// </summary>
-    private IEnumerator delays()
+    private IEnumerator fpsSampler()
     {
         while (true)
         {
@@ -154,17 +154,17 @@ public class CanvasManager : MonoBehaviour
         if (developerOptionsMenu)
         {
             developerOptions.SetActive(false);
-            if (delaysRoutine != null)
+            if (fpsSamplerRoutine != null)
             {
-                StopCoroutine(delaysRoutine);
-                delaysRoutine = null;
+                StopCoroutine(fpsSamplerRoutine);
+                fpsSamplerRoutine = null;
             }
             developerOptionsMenu = false;
         }
         else if (!developerOptionsMenu)
         {
             developerOptions.SetActive(true);
-            delaysRoutine = StartCoroutine(delays());
+            fpsSamplerRoutine = StartCoroutine(fpsSampler());
             developerOptionsMenu = true;
 
         }
