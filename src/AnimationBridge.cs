@@ -7,10 +7,10 @@ public class AnimationBridge : MonoBehaviour
     /// </summary>
     public void damageEvent()
     {
-       MotorBehaviour mB =  this.gameObject.GetComponentInParent<MotorBehaviour>();
-      if(mB != null)
+       MotorBehaviour motor =  this.gameObject.GetComponentInParent<MotorBehaviour>();
+      if(motor != null)
         {
-            mB.damageEvent();
+            motor.damageEvent();
         }
     }
 
@@ -19,10 +19,10 @@ public class AnimationBridge : MonoBehaviour
     /// </summary>
     public void audioCall(string ident)
     {
-        JukeBox jukey = this.gameObject.GetComponentInParent<JukeBox>();
-        if(jukey != null)
+        JukeBox jukeBox = this.gameObject.GetComponentInParent<JukeBox>();
+        if(jukeBox != null)
         {
-            jukey.audioCall(ident);
+            jukeBox.audioCall(ident);
         }
     }
 }

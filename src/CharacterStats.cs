@@ -85,22 +85,22 @@ public class CharacterStats : MonoBehaviour
         refreshEquipment();
         keyManager = FindObjectOfType<keyMaker>();
         //find the geenric canvas that will be used to display health bars
-        foreach(Canvas comp in FindObjectsOfType<Canvas>())
+        foreach(Canvas canvas in FindObjectsOfType<Canvas>())
         {
-            if(comp.renderMode == RenderMode.WorldSpace)
+            if(canvas.renderMode == RenderMode.WorldSpace)
             {
-                dynamicUI = comp;
+                dynamicUI = canvas;
                 // The player's bar stays visible, other characters' bars start hidden.
                 if(UiPrefab != null && UiTarget != null && gameObject.tag == "Player")
                 {
-                    UI = Instantiate(UiPrefab.transform, comp.transform);
+                    UI = Instantiate(UiPrefab.transform, canvas.transform);
                     healthBar = UI.transform.GetChild(0).GetComponent<Image>();
                     UI.gameObject.SetActive(true);
                     return;
                 }
                 else if (UiPrefab != null && UiTarget != null)
                 {
-                    UI = Instantiate(UiPrefab.transform, comp.transform);
+                    UI = Instantiate(UiPrefab.transform, canvas.transform);
                     healthBar = UI.transform.GetChild(0).GetComponent<Image>();
                     //inactive in the beggining, will only be toggled if shot with this player as target
                     UI.gameObject.SetActive(false);
@@ -207,11 +207,11 @@ public class CharacterStats : MonoBehaviour
             {
                 Destroy(movement);
             }
-            Animator animBear = gameObject.GetComponentInChildren<Animator>();
+            Animator anim = gameObject.GetComponentInChildren<Animator>();
             // isDead guards the trigger and component removal so they happen once.
             if (!isDead)
             {
-                animBear.SetTrigger("onOurDeath");
+                anim.SetTrigger("onOurDeath");
                 Collider col = gameObject.GetComponent<Collider>();
                 Destroy(gameObject.GetComponent<NavMeshAgent>());
                 Destroy(col);

@@ -20,8 +20,8 @@ public class Interactable : MonoBehaviour
         if (player != null)
         {
             //get player motor to check whether interactable is the current focus of is
-           MotorBehaviour comp = player.GetComponent<MotorBehaviour>();
-           if (comp.queryFocus() == this)
+           MotorBehaviour motor = player.GetComponent<MotorBehaviour>();
+           if (motor.queryFocus() == this)
             {
           
                 //if player in range, call the interaction function

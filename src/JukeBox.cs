@@ -46,15 +46,15 @@ public class JukeBox : MonoBehaviour
     void playAudio(SoundSet set)
     {
 
-        var RandomClass = new System.Random();
+        var random = new System.Random();
 
         // Throws if the set has no sounds, because Next(0, 0) returns 0 and index 0 is out of
         // range.
-        int index = RandomClass.Next(0, set.singleSounds.Length);
+        int index = random.Next(0, set.singleSounds.Length);
 
         // Next's upper bound is exclusive, so pitch runs from 1.00 to 2.99 in steps of 0.01, e.g.
         // 150 gives 1.5.
-        float pitch = (float)(RandomClass.Next(100, 300))/100;
+        float pitch = (float)(random.Next(100, 300))/100;
 
         AudioClip tosource;
 

@@ -190,11 +190,11 @@ public class MotorBehaviour : MonoBehaviour
             anim.SetTrigger("attack");
 
             // The upper bound is exclusive, so any clip in the set can be picked.
-            int randomAttackPosition = Random.Range(0, currentAttackAnimSet.Length);
+            int randomAttackIndex = Random.Range(0, currentAttackAnimSet.Length);
 
-            animationOverrideController[hotSwapAttakAnim] = currentAttackAnimSet[randomAttackPosition];
+            animationOverrideController[hotSwapAttakAnim] = currentAttackAnimSet[randomAttackIndex];
 
-            timeStamp = Time.time + currentAttackAnimSet[randomAttackPosition].length;
+            timeStamp = Time.time + currentAttackAnimSet[randomAttackIndex].length;
             hasAttacked = true;
 
             anim.SetBool("inAction", true);

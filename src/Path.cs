@@ -74,19 +74,19 @@ public class Path : MonoBehaviour
 
             // Heights are ignored, so terrain height or pivot offset can't block arrival or
             // detection.
-            Vector3 currentPosMoller = new Vector3(motor.transform.position.x, 0, motor.transform.position.z);
-            Vector3 playerPosMoller = new Vector3(player.transform.position.x, 0, player.transform.position.z);
+            Vector3 currentPosNoY = new Vector3(motor.transform.position.x, 0, motor.transform.position.z);
+            Vector3 playerPosNoY = new Vector3(player.transform.position.x, 0, player.transform.position.z);
 
             Vector3 currentGoalPos = new Vector3(nodes[index-1].x, 0, nodes[index-1].z);
 
 
             // Arriving within 0.25 units requests the next waypoint.
-            if (Vector3.Distance(currentPosMoller, currentGoalPos) < 0.25f)
+            if (Vector3.Distance(currentPosNoY, currentGoalPos) < 0.25f)
             {
                 hasReached = true;
             }
 
-            if (Vector3.Distance(currentPosMoller, playerPosMoller) < range)
+            if (Vector3.Distance(currentPosNoY, playerPosNoY) < range)
             {
                 this.motor.SetDestination(this.motor.transform.position);
                 motor.interactable = player;
@@ -98,10 +98,10 @@ public class Path : MonoBehaviour
         {
             motor.focus(player);
 
-            Vector3 currentPosMoller = new Vector3(motor.transform.position.x, 0, motor.transform.position.z);
-            Vector3 playerPosMoller = new Vector3(player.transform.position.x, 0, player.transform.position.z);
+            Vector3 currentPosNoY = new Vector3(motor.transform.position.x, 0, motor.transform.position.z);
+            Vector3 playerPosNoY = new Vector3(player.transform.position.x, 0, player.transform.position.z);
 
-            if (Vector3.Distance(currentPosMoller, playerPosMoller) >= range)
+            if (Vector3.Distance(currentPosNoY, playerPosNoY) >= range)
             {
                 motor.defocus();
                 // Patrol resumes at the waypoint after the one that was interrupted.

@@ -72,11 +72,11 @@ public class QuestManager : MonoBehaviour
             Quaternion targetRot = Quaternion.LookRotation(direction);
 
             Vector3 goalNoY = new Vector3(goal.x, 0, goal.z);
-            Vector3 toNoY = new Vector3(transform.position.x, 0, transform.position.z);
+            Vector3 currentPosNoY = new Vector3(transform.position.x, 0, transform.position.z);
 
 
             // Horizontal distance, truncated: 12.7 shows as "[12 m]".
-            distanceText.text = "[" + ((int)Vector3.Distance(toNoY, goalNoY)).ToString() + " m]";
+            distanceText.text = "[" + ((int)Vector3.Distance(currentPosNoY, goalNoY)).ToString() + " m]";
 
             arrow.gameObject.SetActive(true);
             arrow.transform.rotation = Quaternion.Lerp(arrow.transform.rotation, targetRot, 0.125f);
