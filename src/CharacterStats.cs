@@ -136,8 +136,7 @@ public class CharacterStats : MonoBehaviour
             xpOffset = 0;
         }
         //align UI with markPlayer
-        Vector3 pos = Vector3.Lerp(UI.position, UiTarget.position, 0.1f);
-        UI.position = pos;
+        UI.position = Vector3.Lerp(UI.position, UiTarget.position, 0.1f);
         //regenHealthOnTime if alive and health below max
         if(currentHealth < actualHealth && !isDead)
         {
@@ -212,9 +211,8 @@ public class CharacterStats : MonoBehaviour
             if (!isDead)
             {
                 anim.SetTrigger("onOurDeath");
-                Collider col = gameObject.GetComponent<Collider>();
                 Destroy(gameObject.GetComponent<NavMeshAgent>());
-                Destroy(col);
+                Destroy(gameObject.GetComponent<Collider>());
                 isDead = true;
                 timer = Time.time;
             }
@@ -258,7 +256,7 @@ public class CharacterStats : MonoBehaviour
         else if (equippedWeapon != null && equippedTome != null)
         {
             damageCounter += (equippedWeapon.WeaponStats.damage + equippedTome.TomeStats.damageCount);
-            armourCounter += (equippedTome.TomeStats.armourCount); ;
+            armourCounter += (equippedTome.TomeStats.armourCount);
             healthCounter += equippedTome.TomeStats.healthCount;
             regenerationCounter += equippedTome.TomeStats.regenPerSec;
         }

@@ -36,11 +36,8 @@ public class InventoryBehaviour : MonoBehaviour
             RectTransform node = Instantiate(prefab, inventoryGrid);
             node.GetComponent<NodeScript>().key = keygen;
             node.transform.GetChild(2).GetComponent<Image>().sprite = itemSprite;
-
-            // Copying the key to a local lets each button's lambda keep its own value.
-            int localKey = node.GetComponent<NodeScript>().key;
-            node.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => inventoryToEquipment(localKey));
-            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => deleteFromInventory(localKey));
+            node.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => inventoryToEquipment(keygen));
+            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => deleteFromInventory(keygen));
         }
     }
 
@@ -52,8 +49,7 @@ public class InventoryBehaviour : MonoBehaviour
             RectTransform node = Instantiate(prefabCon, inventoryGrid);
             node.GetComponent<NodeScript>().key = keygen;
             node.transform.GetChild(1).GetComponent<Image>().sprite = itemSprite;
-            int localKey = node.GetComponent<NodeScript>().key;
-            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => inventoryToConsume(localKey));
+            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => inventoryToConsume(keygen));
         }
     }
 

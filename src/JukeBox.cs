@@ -56,11 +56,7 @@ public class JukeBox : MonoBehaviour
         // 150 gives 1.5.
         float pitch = (float)(random.Next(100, 300))/100;
 
-        AudioClip tosource;
-
-        tosource = set.singleSounds[index].sound;
-
-        source.clip = (AudioClip)tosource;
+        source.clip = set.singleSounds[index].sound;
 
         source.pitch = pitch;
 

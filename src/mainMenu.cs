@@ -92,7 +92,7 @@ public class mainMenu : MonoBehaviour
             timer += Time.deltaTime;
             float perc = timer / fadeDuration;
             Debug.Log(perc);
-            image.color = new UnityEngine.Color(image.color.r, image.color.g, image.color.b, perc);
+            image.color = new Color(image.color.r, image.color.g, image.color.b, perc);
             audio.volume = 1 - perc;
             if (timer >= fadeDuration)
             {
