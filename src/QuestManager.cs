@@ -59,7 +59,7 @@ public class QuestManager : MonoBehaviour
         Text distanceText = contextualBox.GetChild(2).GetComponent<Text>();
 
         // A zero vector means no goal, so a goal exactly at the world origin would hide the arrow.
-        if (goal == new Vector3(0,0,0))
+        if (goal == Vector3.zero)
         {
             distanceText.text = null;
             arrow.gameObject.SetActive(false);
@@ -141,7 +141,7 @@ public class QuestManager : MonoBehaviour
         textualBox.gameObject.SetActive(true);
         contextualBox.gameObject.SetActive(false);
         equipmentCanvas.gameObject.SetActive(false);
-        goal = new Vector3(0,0,0);
+        goal = Vector3.zero;
 
         Text infoText = textualBox.GetChild(1).GetChild(0).GetComponent<Text>();
 
@@ -195,7 +195,7 @@ public class QuestManager : MonoBehaviour
         // The banner stays down for 5 s.
         StartCoroutine(timer());
 
-        goal = new Vector3(0, 0, 0);
+        goal = Vector3.zero;
         // Clearing the current quest lets Update start the next one.
         currentQuest = null;
         currentQuestNumber += 1;
