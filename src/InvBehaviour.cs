@@ -107,12 +107,12 @@ public class InvBehaviour : MonoBehaviour
     /// Keyed nodes tie the UI entry to a PlayerManager inventory key; beyond 40 children the
     /// request is silently dropped.
     /// </summary>
-    public void instantiateNode(int keygen)
+    public void instantiateNode(int key)
     {
         if (grid.childCount < 40)
         {
             RectTransform node = Instantiate(prefab, grid);
-            node.GetComponent<NodeScript>().key = keygen;
+            node.GetComponent<NodeScript>().key = key;
             node.GetComponent<Button>().onClick.AddListener(() => OnKeyedNodeClick(node));
         }
     }

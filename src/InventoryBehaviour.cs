@@ -28,28 +28,28 @@ public class InventoryBehaviour : MonoBehaviour
 
 
     //instanties general inventory with items
-    public void instantiateNode(int keygen, Sprite itemSprite)
+    public void instantiateNode(int key, Sprite itemSprite)
     {
         // The grid holds at most 24 nodes; further items get no node.
         if (inventoryGrid.childCount < 24)
         {
             RectTransform node = Instantiate(prefab, inventoryGrid);
-            node.GetComponent<NodeScript>().key = keygen;
+            node.GetComponent<NodeScript>().key = key;
             node.transform.GetChild(2).GetComponent<Image>().sprite = itemSprite;
-            node.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => inventoryToEquipment(keygen));
-            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => deleteFromInventory(keygen));
+            node.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => inventoryToEquipment(key));
+            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => deleteFromInventory(key));
         }
     }
 
     //instantiates the consumables when in inventory
-    public void instantiateConsumeableNode(int keygen, Sprite itemSprite)
+    public void instantiateConsumeableNode(int key, Sprite itemSprite)
     {
         if (inventoryGrid.childCount < 24)
         {
             RectTransform node = Instantiate(prefabCon, inventoryGrid);
-            node.GetComponent<NodeScript>().key = keygen;
+            node.GetComponent<NodeScript>().key = key;
             node.transform.GetChild(1).GetComponent<Image>().sprite = itemSprite;
-            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => inventoryToConsume(keygen));
+            node.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => inventoryToConsume(key));
         }
     }
 
@@ -81,24 +81,24 @@ public class InventoryBehaviour : MonoBehaviour
     }
 
     //moves the item from the inventory into the equipment slot
-    private void inventoryToEquipment(int keygen)
+    private void inventoryToEquipment(int key)
     {
         //changes the slot of weapons, armour or tomes conditional to the playerManager trying to set it
-        if (playerManager.setEquipment(keygen))
+        if (playerManager.setEquipment(key))
         {
             //if the setting was successfull, destroy the inventory node 
-            discardNode(keygen);
+            discardNode(key);
         }
     }
 
     /// <summary>
     /// The node is removed only if PlayerManager accepted the consumption.
     /// </summary>
-    private void inventoryToConsume(int keygen)
+    private void inventoryToConsume(int key)
     {
-        if (playerManager.consume(keygen))
+        if (playerManager.consume(key))
         {
-            discardNode(keygen);
+            discardNode(key);
         }
     }
 
@@ -115,19 +115,19 @@ public class InventoryBehaviour : MonoBehaviour
         }
     }
 
-    private void deleteFromInventory(int keygen)
+    private void deleteFromInventory(int key)
     {
         //pass key to playerManger to delete item
-        playerManager.deleteFromInventory(keygen);
-        discardNode(keygen);
+        playerManager.deleteFromInventory(key);
+        discardNode(key);
     }
 
     //destroy the node in the inventory grid that matches the key
-    private void discardNode(int keygen)
+    private void discardNode(int key)
     {
         foreach (RectTransform node in inventoryGrid)
         {
-            if (node.GetComponent<NodeScript>().key == keygen)
+            if (node.GetComponent<NodeScript>().key == key)
             {
                 Destroy(node.gameObject);
             }
