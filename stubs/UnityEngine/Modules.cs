@@ -77,7 +77,7 @@ namespace UnityEngine.AI
 
         internal void Move()
         {
-            velocity = new Vector3();
+            velocity = Vector3.zero;
             if (destination == null || Time.deltaTime <= 0)
             {
                 return;
